@@ -240,6 +240,7 @@ public class GameManager : MonoBehaviour
                     progressbar.OnEnable();
                     progressbar.freeze = true;
                     redTimer = Time.time + 10.0f;
+                    redd = true;
                     red = 0;
 
                 }
@@ -307,6 +308,7 @@ public class GameManager : MonoBehaviour
                         progressbar.OnEnable();
                         progressbar.freeze = true;
                         redTimer = Time.time + 10.0f;
+                        redd = true;
                         red = 0;
                         
                         lsI.color = Color.red;
@@ -429,6 +431,7 @@ public class GameManager : MonoBehaviour
         if (redd && Time.time > redTimer)
         {
             redd = false;
+            progressbar.freeze = false;
             lsI.enabled = false;
         }
 
@@ -455,13 +458,11 @@ public class GameManager : MonoBehaviour
             {
                 if (!greenn)
                 {
-                    // The shown number adds yellow but the score added does not, so what is shown
-                    // can differ from what is scored.
                     scoreAnimtext.text = (__playerWord.Length - water + yellow).ToString();
                     sanim.Play();
                     // Each water tile takes one point off, e.g. a 5-letter word with one water
                     // tile scores 4, or 8 with the green bonus.
-                    score = score + (__playerWord.Length - water);
+                    score = score + (__playerWord.Length - water + yellow);
                     water = 0;
                     yellow = 0;
                 }
@@ -469,18 +470,16 @@ public class GameManager : MonoBehaviour
                 {
                     scoreAnimtext.text = ((__playerWord.Length - water + yellow) * 2).ToString();
                     sanim.Play();
-                    score = score + (__playerWord.Length - water) * 2;
+                    score = score + (__playerWord.Length - water + yellow) * 2;
                     water = 0;
                     yellow = 0;
                 }
                 if (black >= 1)
                 {
-                    // In C# ^ is bitwise XOR, not a power: a 5-letter word gives (5 ^ 3) * 5 = 6 *
-                    // 5 = 30.
-                    progressbar.TransitoryValue = progressbar.TransitoryValue + ((__playerWord.Length - black) ^ 3) * 5;
+                    progressbar.TransitoryValue = progressbar.TransitoryValue + Mathf.Pow(__playerWord.Length - black, 3) * 5;
                     black = 0;
                 }
-                else progressbar.TransitoryValue = progressbar.TransitoryValue + (__playerWord.Length ^ 3) * 5;
+                else progressbar.TransitoryValue = progressbar.TransitoryValue + Mathf.Pow(__playerWord.Length, 3) * 5;
                 correct = false;
 
             }

@@ -4,6 +4,7 @@ public class QuitApplication : MonoBehaviour {
 
     public void Quit()
     {
+        Application.Quit();
     }
 
 }
