@@ -14,11 +14,11 @@ using UnityEngine.UI;
 /// </summary>
 public class Scene
 {
-    public const float FrameTime = 0.05f;
+    const float FrameTime = 0.05f;
     /// <summary>
     /// The colours of fruits and splatters, in BeingHitByRay.Splatter's order.
     /// </summary>
-    public static readonly string[] Colours = { "red", "yellow", "green", "blue", "purple", "water", "black" };
+    static readonly string[] Colours = { "red", "yellow", "green", "blue", "purple", "water", "black" };
 
     public readonly Sprite[] fruits = Colours.Select(c => new Sprite { name = c }).ToArray();
     public readonly Sprite[] splatter = Colours.Select(c => new Sprite { name = c + " splatter" }).ToArray();

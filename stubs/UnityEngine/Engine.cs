@@ -45,14 +45,14 @@ namespace UnityEngine
         {
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
-            foreach (Component component in Live<Component>().Where(c => !c.awake))
+            foreach (Component component in Live<Component>().Where(c => !c.awakeSent))
             {
-                component.awake = true;
+                component.awakeSent = true;
                 Send(component, "Awake");
             }
-            foreach (Behaviour behaviour in Live<Behaviour>().Where(b => b.enabled && !b.started))
+            foreach (Behaviour behaviour in Live<Behaviour>().Where(b => b.enabled && !b.startSent))
             {
-                behaviour.started = true;
+                behaviour.startSent = true;
                 Send(behaviour, "Start");
             }
             foreach (Behaviour behaviour in Live<Behaviour>())

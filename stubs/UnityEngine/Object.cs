@@ -88,7 +88,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
-        internal bool awake;
+        internal bool awakeSent;
 
         public T GetComponent<T>() where T : class
         {
@@ -109,7 +109,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled { get; set; } = true;
-        internal bool started;
+        internal bool startSent;
     }
 
     public class MonoBehaviour : Behaviour
