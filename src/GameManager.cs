@@ -402,6 +402,7 @@ public class GameManager : MonoBehaviour
             {
                 gmOvScore.text = score.ToString();
                 gameOverHighscore.text = PlayerPrefs.GetInt(highscore).ToString();
+                gameOverHighscoreP.SetActive(true);
             }
             else if (score <= 0)
             {
