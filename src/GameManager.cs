@@ -23,7 +23,7 @@ public class GameManager : MonoBehaviour
     private int score;
     private string highscore = "highscore";
     private float timer;
-    private float timee;
+    private float startTime;
     private bool newhigh;
 
     public int blue { get; set; }
@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour
     public bool redd { get; set; }
     public int water { get; set; }
     public int black { get; set; }
-    private string __playerWord;
+    private string playerWord;
     public bool correct;
     private float timeWait;
 
@@ -78,13 +78,13 @@ public class GameManager : MonoBehaviour
     public AudioClip wrongSound;
     public AudioClip clickButtonSound;
     public GameObject board;
-    private RectTransform brt;
+    private RectTransform boardRect;
     public GameObject PauseSettingsmenu;
     public GameObject pauseButton;
-    private RectTransform pauseb;
+    private RectTransform pauseButtonRect;
     public GameObject progressBar;
     private ProgressBarBehaviour progressbar;
-    private RectTransform progrsbr;
+    private RectTransform progressBarRect;
 
     public Animator gameoveranim;
     public Text gameOverHighscore;
@@ -97,8 +97,8 @@ public class GameManager : MonoBehaviour
     public GameObject newHighscore;
     public Text newHighscoretext;
     public GameObject Splash;
-    private Color splsh;
-    private Image lsI;
+    private Color splashColor;
+    private Image splashImage;
 
     public Text lives;
 
@@ -108,8 +108,8 @@ public class GameManager : MonoBehaviour
     public Animation sanim;
 
     public GameObject minLetter;
-    private Text mLetter;
-    RectTransform mnletterrt;
+    private Text minLetterText;
+    RectTransform minLetterRect;
     public Text notificationText;
     private Animation notificationAnim;
     
@@ -146,15 +146,15 @@ public class GameManager : MonoBehaviour
         WordText = wordtextBoard.GetComponentInChildren<Text>();
         audiosource = GetComponent<AudioSource>();
         progressbar = progressBar.GetComponent<ProgressBarBehaviour>();
-        progrsbr = progressBar.GetComponent<RectTransform>();
-        mLetter = minLetter.GetComponent<Text>();
-        mnletterrt = minLetter.GetComponent<RectTransform>();
+        progressBarRect = progressBar.GetComponent<RectTransform>();
+        minLetterText = minLetter.GetComponent<Text>();
+        minLetterRect = minLetter.GetComponent<RectTransform>();
         notificationAnim = notificationText.gameObject.GetComponent<Animation>();
         scoreAnimtext = scoreanim.GetComponent<Text>();
         sanim = scoreanim.GetComponent<Animation>();
-        pauseb = pauseButton.GetComponent<RectTransform>();
-        brt = board.GetComponent<RectTransform>();
-        lsI = Splash.GetComponent<Image>();
+        pauseButtonRect = pauseButton.GetComponent<RectTransform>();
+        boardRect = board.GetComponent<RectTransform>();
+        splashImage = Splash.GetComponent<Image>();
         foreach (char alphabet in _Englishalphabet)
         {
             _wordsTree.Add(alphabet, new Dictionary<char, List<string>>());
@@ -200,23 +200,23 @@ public class GameManager : MonoBehaviour
         // start.
         if (!started)
         {
-            timee = Time.time;
+            startTime = Time.time;
         }
         if (started)
         {
-            __playerWord = WordText.text;
+            playerWord = WordText.text;
             scoreText.text = score.ToString();
 
             if (pauserestart)
             {
-                timee = Time.time;
+                startTime = Time.time;
                 min = 2;
                 notifyminLetter();
                 pauserestart = false;
             }
             // Every 60 seconds of play, 60 more are added to timer and the minimum length rises by
             // one: 2 at start, 3 after 60s, 4 after 120s.
-            if ((Time.time - timee) > timer)
+            if ((Time.time - startTime) > timer)
             {
                 timer = timer + 60.0f;
                 min = min + 1;
@@ -227,14 +227,14 @@ public class GameManager : MonoBehaviour
             if (greenn && Time.time > greenTimer)
             {
                 greenn = false;
-                lsI.enabled = false;
+                splashImage.enabled = false;
             }
 
             // Needs both flags; a word scored here adds its length again, and red, green and blue
             // counts of 3 or more still turn on their effects.
             if (purplee && purpleed)
             {
-                score = score + __playerWord.Length;
+                score = score + playerWord.Length;
                 if (red >= 3)
                 {
                     progressbar.OnEnable();
@@ -269,12 +269,12 @@ public class GameManager : MonoBehaviour
                 Debug.Log(purple);
                 purpleed = false;
                 purplee = false;
-                lsI.enabled = false;
+                splashImage.enabled = false;
             }
             // While a result is shown the old word stays in place and must not start a new check.
             if (!setTimer)
             {
-                if (__playerWord.Length == 0)
+                if (playerWord.Length == 0)
                 {
                     startedSpell = false;
                 }
@@ -286,13 +286,13 @@ public class GameManager : MonoBehaviour
             // A word is judged once the finger lifts.
             if (startedSpell && !mobileInput.Instance.Touching)
             {
-                if (__playerWord.Length < min)
+                if (playerWord.Length < min)
                 {
                     Debug.Log("Wrong");
                     startedSpell = false;
                     wrongWord();
                 }
-                else if (_wordsTree[__playerWord[0]][__playerWord[1]].Contains(__playerWord))
+                else if (_wordsTree[playerWord[0]][playerWord[1]].Contains(playerWord))
                 {
                     Debug.Log("Correct");
                     startedSpell = false;
@@ -311,11 +311,11 @@ public class GameManager : MonoBehaviour
                         redd = true;
                         red = 0;
                         
-                        lsI.color = Color.red;
-                        splsh = lsI.color;
-                        splsh.a = 0.4f;
-                        lsI.color = splsh;
-                        lsI.enabled = true;
+                        splashImage.color = Color.red;
+                        splashColor = splashImage.color;
+                        splashColor.a = 0.4f;
+                        splashImage.color = splashColor;
+                        splashImage.enabled = true;
                         notificationText.text = "Health Refill";
                         notificationAnim.Play();
 
@@ -327,11 +327,11 @@ public class GameManager : MonoBehaviour
                         green = 0;
                         greenn = true;
                         greenTimer = Time.time + 10.0f;
-                        lsI.color = Color.green;
-                        splsh = lsI.color;
-                        splsh.a = 0.4f;
-                        lsI.color = splsh;
-                        lsI.enabled = true;
+                        splashImage.color = Color.green;
+                        splashColor = splashImage.color;
+                        splashColor.a = 0.4f;
+                        splashImage.color = splashColor;
+                        splashImage.enabled = true;
                         notificationText.text = "X2";
                         notificationAnim.Play();
                     }
@@ -342,11 +342,11 @@ public class GameManager : MonoBehaviour
                         blue = 0;
                         bluee = true;
                         blueTimer = Time.time + 10.0f;
-                        lsI.color = Color.blue;
-                        splsh = lsI.color;
-                        splsh.a = 0.4f;
-                        lsI.color = splsh;
-                        lsI.enabled = true;
+                        splashImage.color = Color.blue;
+                        splashColor = splashImage.color;
+                        splashColor.a = 0.4f;
+                        splashImage.color = splashColor;
+                        splashImage.enabled = true;
                         notificationText.text = "No Limits";
                         notificationAnim.Play();
                     }
@@ -356,11 +356,11 @@ public class GameManager : MonoBehaviour
                     {
                         purplee = true;
                         purple = 0;
-                        lsI.color = Color.magenta;
-                        splsh = lsI.color;
-                        splsh.a = 0.4f;
-                        lsI.color = splsh;
-                        lsI.enabled = true;
+                        splashImage.color = Color.magenta;
+                        splashColor = splashImage.color;
+                        splashColor.a = 0.4f;
+                        splashImage.color = splashColor;
+                        splashImage.enabled = true;
                         notificationText.text = "Total Blast";
                         notificationAnim.Play();
                     }
@@ -386,7 +386,7 @@ public class GameManager : MonoBehaviour
         if (gameover && !gameStopped)
         {
             started = false;
-            pauseb.anchoredPosition = new Vector2(pauseb.anchoredPosition.x, 100f);
+            pauseButtonRect.anchoredPosition = new Vector2(pauseButtonRect.anchoredPosition.x, 100f);
             min = 2;
             // The score is stored only when it beats the saved one; a key not yet set reads as 0.
             if (score > PlayerPrefs.GetInt(highscore))
@@ -433,13 +433,13 @@ public class GameManager : MonoBehaviour
         {
             redd = false;
             progressbar.freeze = false;
-            lsI.enabled = false;
+            splashImage.enabled = false;
         }
 
         if (bluee && Time.time > blueTimer)
         {
             bluee = false;
-            lsI.enabled = false;
+            splashImage.enabled = false;
         }
     }
 
@@ -459,28 +459,28 @@ public class GameManager : MonoBehaviour
             {
                 if (!greenn)
                 {
-                    scoreAnimtext.text = (__playerWord.Length - water + yellow).ToString();
+                    scoreAnimtext.text = (playerWord.Length - water + yellow).ToString();
                     sanim.Play();
                     // Each water tile takes one point off, e.g. a 5-letter word with one water
                     // tile scores 4, or 8 with the green bonus.
-                    score = score + (__playerWord.Length - water + yellow);
+                    score = score + (playerWord.Length - water + yellow);
                     water = 0;
                     yellow = 0;
                 }
                 if (greenn)
                 {
-                    scoreAnimtext.text = ((__playerWord.Length - water + yellow) * 2).ToString();
+                    scoreAnimtext.text = ((playerWord.Length - water + yellow) * 2).ToString();
                     sanim.Play();
-                    score = score + (__playerWord.Length - water + yellow) * 2;
+                    score = score + (playerWord.Length - water + yellow) * 2;
                     water = 0;
                     yellow = 0;
                 }
                 if (black >= 1)
                 {
-                    progressbar.TransitoryValue = progressbar.TransitoryValue + Mathf.Pow(__playerWord.Length - black, 3) * 5;
+                    progressbar.TransitoryValue = progressbar.TransitoryValue + Mathf.Pow(playerWord.Length - black, 3) * 5;
                     black = 0;
                 }
-                else progressbar.TransitoryValue = progressbar.TransitoryValue + Mathf.Pow(__playerWord.Length, 3) * 5;
+                else progressbar.TransitoryValue = progressbar.TransitoryValue + Mathf.Pow(playerWord.Length, 3) * 5;
                 correct = false;
 
             }
@@ -534,7 +534,7 @@ public class GameManager : MonoBehaviour
         }
         started = true;
         progressbar.OnEnable();
-        pauseb.anchoredPosition = new Vector2(pauseb.anchoredPosition.x, -40f);
+        pauseButtonRect.anchoredPosition = new Vector2(pauseButtonRect.anchoredPosition.x, -40f);
     }
 
     public void Quit()
@@ -556,24 +556,24 @@ public class GameManager : MonoBehaviour
         RollSystem.Instance.reset();
 
         RollSystem.Instance.end();
-        pauseb.anchoredPosition = new Vector2(pauseb.anchoredPosition.x, 100f);
-        progrsbr.anchoredPosition = new Vector2(progrsbr.anchoredPosition.x, 180);
-        brt.anchoredPosition = new Vector2(0f, 100f);
+        pauseButtonRect.anchoredPosition = new Vector2(pauseButtonRect.anchoredPosition.x, 100f);
+        progressBarRect.anchoredPosition = new Vector2(progressBarRect.anchoredPosition.x, 180);
+        boardRect.anchoredPosition = new Vector2(0f, 100f);
         scoreText.rectTransform.anchoredPosition = new Vector2(scoreText.rectTransform.anchoredPosition.x, 100);
         wordtextBoard.anchoredPosition = new Vector2(0f, 180);
-        mnletterrt.anchoredPosition = new Vector2(-264, 150);
+        minLetterRect.anchoredPosition = new Vector2(-264, 150);
 
         StartOptions.Instance.showPanels.ShowMenu();
     }
 
     public void pause()
     {
-        pauseb.anchoredPosition = new Vector2(pauseb.anchoredPosition.x, 100f);
+        pauseButtonRect.anchoredPosition = new Vector2(pauseButtonRect.anchoredPosition.x, 100f);
     }
 
     public void Unpause()
     {
-        pauseb.anchoredPosition = new Vector2(pauseb.anchoredPosition.x, -40f);
+        pauseButtonRect.anchoredPosition = new Vector2(pauseButtonRect.anchoredPosition.x, -40f);
     }
 
     public void PauseQuit()
@@ -581,7 +581,7 @@ public class GameManager : MonoBehaviour
         StartOptions.Instance.pause.UnPause();
         StartOptions.Instance.showPanels.HidePausePanel();
         started = false;
-        pauseb.anchoredPosition = new Vector2(pauseb.anchoredPosition.x, 100f);
+        pauseButtonRect.anchoredPosition = new Vector2(pauseButtonRect.anchoredPosition.x, 100f);
         RollSystem.Instance.reset();
 
         RollSystem.Instance.end();
@@ -591,11 +591,11 @@ public class GameManager : MonoBehaviour
         min = 2;
         WordText.text = string.Empty;
 
-        progrsbr.anchoredPosition = new Vector2(progrsbr.anchoredPosition.x, 180);
-        brt.anchoredPosition = new Vector2(0f, 100f);
+        progressBarRect.anchoredPosition = new Vector2(progressBarRect.anchoredPosition.x, 180);
+        boardRect.anchoredPosition = new Vector2(0f, 100f);
         scoreText.rectTransform.anchoredPosition = new Vector2(scoreText.rectTransform.anchoredPosition.x, 100);
         wordtextBoard.anchoredPosition = new Vector2(0f, 180);
-        mnletterrt.anchoredPosition = new Vector2(-264, 150);
+        minLetterRect.anchoredPosition = new Vector2(-264, 150);
 
         StartOptions.Instance.showPanels.ShowMenu();
 
@@ -619,7 +619,7 @@ public class GameManager : MonoBehaviour
         started = true;
         progressbar.OnEnable();
 
-        pauseb.anchoredPosition = new Vector2(pauseb.anchoredPosition.x, -40f);
+        pauseButtonRect.anchoredPosition = new Vector2(pauseButtonRect.anchoredPosition.x, -40f);
 
     }
 
@@ -627,7 +627,7 @@ public class GameManager : MonoBehaviour
     {
         notificationText.text = min + " Letters Up";
         notificationAnim.Play();
-        mLetter.text = min + "Up";
+        minLetterText.text = min + "Up";
     }
     public void starting()
     {
@@ -635,10 +635,10 @@ public class GameManager : MonoBehaviour
 
         RollSystem.Instance.move = true;
         progressbar.OnEnable();
-        progrsbr.anchoredPosition = new Vector2(progrsbr.anchoredPosition.x, -55);
-        pauseb.anchoredPosition = new Vector2(pauseb.anchoredPosition.x, -40f);
+        progressBarRect.anchoredPosition = new Vector2(progressBarRect.anchoredPosition.x, -55);
+        pauseButtonRect.anchoredPosition = new Vector2(pauseButtonRect.anchoredPosition.x, -40f);
         pauseHighscore.text = PlayerPrefs.GetInt(highscore).ToString();
-        brt.anchoredPosition = new Vector2(0f, -60);
+        boardRect.anchoredPosition = new Vector2(0f, -60);
         scoreText.rectTransform.anchoredPosition = new Vector2(scoreText.rectTransform.anchoredPosition.x, -55);
         wordtextBoard.anchoredPosition = new Vector2(0f, -122);
         bluee = greenn = yelloww = redd = purpleed = purplee = false;
@@ -647,8 +647,8 @@ public class GameManager : MonoBehaviour
         min = 2;
         notificationText.text = min + " Letters Up";
         notificationAnim.Play();
-        mLetter.text = min + "Up";
-        mnletterrt.anchoredPosition = new Vector2(-264, -112);
+        minLetterText.text = min + "Up";
+        minLetterRect.anchoredPosition = new Vector2(-264, -112);
 
     }
 
