@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class BeingHitByRay : MonoBehaviour, IPointerEnterHandler
 {
-    private Scroller scrl;
+    private Scroller scroller;
 
     /// <summary>
     /// c1, c11 and c111 are three sibling tiles; each must carry an Image, a child Text and its own
@@ -34,7 +34,7 @@ public class BeingHitByRay : MonoBehaviour, IPointerEnterHandler
 
     public bool touchable;
 
-    RectTransform rectt;
+    RectTransform rectTransform;
     public bool allow { get; set; }
     /// <summary>
     /// Fires only while a finger is down and this tile has not already been taken, so one drag
@@ -82,10 +82,10 @@ public class BeingHitByRay : MonoBehaviour, IPointerEnterHandler
         b2 = c11.GetComponent<BeingHitByRay>();
         b3 = c111.GetComponent<BeingHitByRay>();
         cText = GetComponentInChildren<Text>();
-        rectt = GetComponent<RectTransform>();
+        rectTransform = GetComponent<RectTransform>();
         // Needs a Scroller above this tile; its fruits array is matched against this tile's sprite
         // in Splatter.
-        scrl = (Scroller)GetComponentInParent<Scroller>();
+        scroller = GetComponentInParent<Scroller>();
         touchable = true;
         allow = false;
 
@@ -177,7 +177,7 @@ public class BeingHitByRay : MonoBehaviour, IPointerEnterHandler
     public void resetColor()
     {
         touchable = true;
-        rectt.sizeDelta = new Vector2(85f, 85f);
+        rectTransform.sizeDelta = new Vector2(85f, 85f);
         cText.fontSize = 50;
         Color c1Color = img1.color;
         Color c2Color = img2.color;
@@ -221,42 +221,42 @@ public class BeingHitByRay : MonoBehaviour, IPointerEnterHandler
     public void Splatter()
     {
         // Enlarged to 150x150 to show the splatter; resetColor returns it to 85x85.
-        rectt.sizeDelta = new Vector2(150f, 150f);
+        rectTransform.sizeDelta = new Vector2(150f, 150f);
         cText.fontSize = 40;
         // Indexes 0 to 6 of fruits and splatter must line up colour for colour; a tile whose
         // sprite matches none is counted nowhere.
-        if (img0.sprite == scrl.fruits[0])
+        if (img0.sprite == scroller.fruits[0])
         {
             img0.sprite = RollSystem.Instance.splatter[0];
             GameManager.Instance.red = GameManager.Instance.red + 1;
         }
 
-        if (img0.sprite == scrl.fruits[1])
+        if (img0.sprite == scroller.fruits[1])
         {
             img0.sprite = RollSystem.Instance.splatter[1];
             GameManager.Instance.yellow = GameManager.Instance.yellow + 1;
         }
-        if (img0.sprite == scrl.fruits[2])
+        if (img0.sprite == scroller.fruits[2])
         {
             img0.sprite = RollSystem.Instance.splatter[2];
             GameManager.Instance.green = GameManager.Instance.green + 1;
         }
-        if (img0.sprite == scrl.fruits[3])
+        if (img0.sprite == scroller.fruits[3])
         {
             img0.sprite = RollSystem.Instance.splatter[3];
             GameManager.Instance.blue = GameManager.Instance.blue + 1;
         }
-        if (img0.sprite == scrl.fruits[4])
+        if (img0.sprite == scroller.fruits[4])
         {
             img0.sprite = RollSystem.Instance.splatter[4];
             GameManager.Instance.purple = GameManager.Instance.purple + 1;
         }
-        if (img0.sprite == scrl.fruits[5])
+        if (img0.sprite == scroller.fruits[5])
         {
             img0.sprite = RollSystem.Instance.splatter[5];
             GameManager.Instance.water = GameManager.Instance.water + 1;
         }
-        if (img0.sprite == scrl.fruits[6])
+        if (img0.sprite == scroller.fruits[6])
         {
             img0.sprite = RollSystem.Instance.splatter[6];
             GameManager.Instance.black = GameManager.Instance.black + 1;
