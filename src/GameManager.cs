@@ -132,14 +132,14 @@ public class GameManager : MonoBehaviour
         bluee = greenn = yelloww = redd = purpleed = purplee = false;
         if (PlayerPrefs.GetInt(highscore) > 0)
         {
-            menuHighscore.GetComponent<Text>().enabled = true;
+            menuHighscore.enabled = true;
             menuHighscore2.text = PlayerPrefs.GetInt(highscore).ToString();
         }
 
 
         else
         {
-            menuHighscore.GetComponent<Text>().enabled = false;
+            menuHighscore.enabled = false;
         }
 
         scoreText.text = string.Empty;
@@ -411,7 +411,7 @@ public class GameManager : MonoBehaviour
             }
             if (PlayerPrefs.GetInt(highscore) > 0)
             {
-                menuHighscore.GetComponent<Text>().enabled = true;
+                menuHighscore.enabled = true;
                 menuHighscore2.text = PlayerPrefs.GetInt(highscore).ToString();
             }
             bluee = false;
