@@ -10,8 +10,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of the game, through the scene and commands of the start, then the rules that
-/// the jobs rest on.
+/// The game played through the scene and commands of the start, then the rules that its play
+/// rests on.
 /// </summary>
 public class GameTests : IDisposable
 {
